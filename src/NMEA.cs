@@ -252,7 +252,8 @@ namespace GpsMapsNMEA
                            _last_longitude = -Math.Abs(_last_longitude);
                         break;
                      case DataType.SPEED:
-                        _last_speed = double.Parse(tokens[j], decimal_info);
+                        if (tokens[j].Length > 0)
+                           _last_speed = double.Parse(tokens[j], decimal_info);
                         break;
                      case DataType.STATUS:
                         // "V" marks the receiver's data as not valid, so the rest of the sentence
@@ -261,7 +262,8 @@ namespace GpsMapsNMEA
                            return false;
                         break;
                      case DataType.TRACK_ANGLE:
-                        _last_bearing = double.Parse(tokens[j], decimal_info);
+                        if (tokens[j].Length > 0)
+                           _last_bearing = double.Parse(tokens[j], decimal_info);
                         break;
                      default:
                         break;

@@ -38,6 +38,16 @@ namespace GpsMapsNMEA.Tests
       }
 
       [Fact]
+      public void EmptySpeedAndTrackAngleAreSkipped()
+      {
+         NMEA nmea = new NMEA();
+         Assert.True(nmea.ReadSentence("$GPRMC,123519,A,4807.038,N,01131.000,E,,,230394,003.1,W*66"));
+         Assert.True(nmea.NewPosition);
+         Assert.Equal(48.1173, nmea.Latitude, 4);
+         Assert.Equal(0.0, nmea.Speedkmh);
+      }
+
+      [Fact]
       public void SouthAndWestAreNegative()
       {
          NMEA nmea = new NMEA();
