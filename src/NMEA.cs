@@ -305,9 +305,9 @@ namespace GpsMapsNMEA
                   break;
                default:
                   if (checksum == 0)
-                     checksum = Convert.ToByte(c & 0xff);
+                     checksum = c & 0xff;
                   else
-                     checksum ^= Convert.ToByte(c & 0xff);
+                     checksum ^= c & 0xff;
                   break;
             }
          }
